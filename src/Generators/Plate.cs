@@ -11,7 +11,6 @@ using Telretor.Application;
 
 using BallController.Model;
 using Telretor.Platform;
-using Telretor.Application.Crushlytics;
 using Telretor.Application.Controllers;
 
 namespace Telretor.Application.Generators
