@@ -126,8 +126,8 @@ namespace DG.Tweening
                 }
                 if (!step.done)
                 {
-                    step.Render(Math.Min(time - at, step.duration));
-                    step.done = time - at >= step.duration;
+                    step.done = time >= at + step.duration;
+                    step.Render(step.done ? step.duration : time - at);
                 }
             }
         }
@@ -172,6 +172,12 @@ namespace DG.Tweening
                 active.Remove(tween);
             }
             return ending.Count;
+        }
+
+        public static void KillAll()
+        {
+            active.ForEach(tween => tween.killed = true);
+            active.Clear();
         }
 
         public static bool IsTweening(object target) => active.Exists(tween => tween.target == target);
