@@ -48,26 +48,26 @@ controller.state = Controller.State.FINISH;
 scene.present.Create(true);
 Scene.Play(1);
 Console.WriteLine($"gift: {Gift()}");
-Console.WriteLine("gift: tap");
-scene.present.OnPointerClick(new PointerEventData());
-Scene.Play(1);
-Console.WriteLine($"gift: {Gift()}, coins {Storage.GetInt("coins")}");
+Tap(scene.present, "gift", Gift);
 
 scene.social.Create(true);
 Scene.Play(2);
 Console.WriteLine($"bonus: {Bonus()}");
-Console.WriteLine("bonus: tap");
-scene.social.OnPointerClick(new PointerEventData());
-Scene.Play(1);
-Console.WriteLine($"bonus: {Bonus()}");
-Console.WriteLine("bonus: tap again");
-scene.social.OnPointerClick(new PointerEventData());
-Scene.Play(1);
-Console.WriteLine($"bonus: {Bonus()}");
+Tap(scene.social, "bonus", Bonus);
+Tap(scene.social, "bonus", Bonus);
+
+// A tap, then a second of frames.
+void Tap(IPointerClickHandler button, string name, Func<string> state)
+{
+    Console.WriteLine($"{name}: tap");
+    button.OnPointerClick(new PointerEventData());
+    Scene.Play(1);
+    Console.WriteLine($"{name}: {state()}");
+}
 
 string Gift() => scene.present.text2.states.create
     ? "ready"
-    : $"waiting {scene.present.text1.text}, wait {Storage.GetInt("present.index")} of the schedule";
+    : $"waiting {scene.present.text1.text}, wait {Storage.GetInt("present.index")} of the schedule, coins {Storage.GetInt("coins")}";
 
 string Bonus() => (scene.social.background.states.create ? $"prompt shown at y {scene.social.background.localPosition.y}" : "no prompt") +
     $", coins {Storage.GetInt("coins")}, taken {Storage.GetBool(scene.social.index)}";
