@@ -39,6 +39,17 @@ public class SocialTests : SceneTest
     }
 
     [Fact]
+    public void ATapWhileThePromptLeavesGrantsNothing()
+    {
+        scene.social.Create(true);
+        scene.social.OnPointerClick(new PointerEventData());
+        Scene.Play(0.2);
+        scene.social.OnPointerClick(new PointerEventData());
+        Scene.Play(1);
+        Assert.Equal(50, Storage.GetInt("coins"));
+    }
+
+    [Fact]
     public void ASavedKeyShowsNoPrompt()
     {
         Storage.SetBool("social.bonus", true);

@@ -51,8 +51,8 @@ namespace Telretor.Application.Misc.Buttons
         protected override void OnPointerClick()
         {
             base.OnPointerClick();
-            // Only a visible prompt grants the reward, so later clicks give nothing.
-            if (background.states.create)
+            // Only a visible prompt with no grant pending grants the reward, so later clicks give nothing.
+            if (background.states.create && !DOTween.IsTweening(this))
             {
                 background.Spawn(
                     background.Sequence(
