@@ -32,18 +32,10 @@ public class SocialTests : SceneTest
     {
         scene.social.Create(true);
         scene.social.OnPointerClick(new PointerEventData());
-        Scene.Play(1);
-        scene.social.OnPointerClick(new PointerEventData());
-        Scene.Play(1);
-        Assert.Equal(50, Storage.GetInt("coins"));
-    }
-
-    [Fact]
-    public void ATapWhileThePromptLeavesGrantsNothing()
-    {
-        scene.social.Create(true);
-        scene.social.OnPointerClick(new PointerEventData());
+        // One while the prompt is still leaving, one once it is gone.
         Scene.Play(0.2);
+        scene.social.OnPointerClick(new PointerEventData());
+        Scene.Play(1);
         scene.social.OnPointerClick(new PointerEventData());
         Scene.Play(1);
         Assert.Equal(50, Storage.GetInt("coins"));
